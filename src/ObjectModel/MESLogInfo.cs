@@ -19,6 +19,7 @@ namespace ObjectModel
 
         public void Write(string msg)
         {
+            log4net.LogManager.GetLogger(string.Empty).Info(msg);
         }
         #endregion
     }
