@@ -2,6 +2,7 @@ using System;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
+using System.Threading.Tasks;
 using ObjectModel;
 using Xunit;
 
@@ -123,6 +124,45 @@ namespace ObjectModel.Tests
 			Assert.Equal(DTStatus.Disconnected, _Item.Status);
 			Assert.True(_Item.IsStop);
 			Assert.False(_Item.GetDTItemStatus());
+		}
+
+		[Fact]
+		public void GetConnectStatusIsOneWhileTheTerminalIsUp()
+		{
+			Assert.Equal(1, _Item.GetConnectStatus(1));
+		}
+
+		[Fact]
+		public void GetDataFromEthernetCountsWhatTheTerminalWrote()
+		{
+			Assert.Equal(0, _Item.GetDataFromEthernet(0));
+			using (Socket side = _Terminal.AcceptSocket())
+			{
+				side.Send(new byte[] { 0x31, 0x32, 0x33 });
+				Assert.Equal(3, _Item.GetDataFromEthernet(1));
+			}
+		}
+
+		[Fact]
+		public void ExitDT4000ClosesTheLibraryConnection()
+		{
+			Assert.Equal(1, _Item.ExitDT4000());
+		}
+
+		[Fact]
+		public void ConnectedWaitsOnTheSocket()
+		{
+			Socket client = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+			client.Connect(_Terminal.LocalEndpoint);
+			_Item.DTSocketClient = client;
+			Socket side = _Terminal.AcceptSocket();
+			side.Send(new byte[] { 0x01 });
+			Assert.True(_Item.Connected);
+			client.Receive(new byte[1]);
+			side.Close();
+			Task<bool> connected = Task.Run(() => _Item.Connected);
+			Assert.True(connected.Wait(WaitMs));
+			Assert.False(connected.Result);
 		}
 
 		[Fact]
