@@ -27,7 +27,7 @@ namespace ObjectModel
         [DllImport("DT4000_LIB.dll")]
         public static extern int SetAutoReportTime(int pDT4000, short cTime);
         [DllImport("DT4000_LIB.dll")]
-        public static extern int GetConnectStatus(long pDT4000, short cTime);
+        public static extern int GetConnectStatus(int pDT4000, short cTime);
         [DllImport("DT4000_LIB.dll")]
         public static extern int GetDataFromEthernet(int IpAddress, short sData, int DataLen, short cBlock);
         [DllImport("DT4000_LIB.dll")]
@@ -347,7 +347,8 @@ namespace ObjectModel
             if (this._DTSocketClient != null)
             {
                 isStop = true;
-                this._DTSocketClient.Shutdown(SocketShutdown.Both);
+                if (this._DTSocketClient.Connected)
+                    this._DTSocketClient.Shutdown(SocketShutdown.Both);
                 this._DTSocketClient.Close();
                 this.Status = DTStatus.Disconnected;
             }
@@ -622,7 +623,7 @@ namespace ObjectModel
                 {
                     try
                     {
-                        if (this._DTSocketClient.Poll(-1, System.Net.Sockets.SelectMode.SelectRead))
+                        if (this._DTSocketClient.Poll(0, System.Net.Sockets.SelectMode.SelectRead))
                         {
                             if (this._DTSocketClient.Available < 1)
                             {
@@ -635,8 +636,9 @@ namespace ObjectModel
                             }
                             return true;
                         }
+                        return true;
                     }
-                    catch (System.Net.Sockets.SocketException msg)
+                    catch (Exception msg)
                     {
                         string str = msg.Message;
                         return false;

@@ -31,14 +31,14 @@ int InitialDT4000(int IpAddress, int Port, short cTime)
 }
 
 /* 1 while the connection is open, 0 once the terminal has closed it or when the handle is none. */
-int GetConnectStatus(long long pDT4000, short cTime)
+int GetConnectStatus(int pDT4000, short cTime)
 {
-	struct pollfd state = { (int)pDT4000, POLLIN, 0 };
+	struct pollfd state = { pDT4000, POLLIN, 0 };
 	char next;
 
 	if (pDT4000 <= 0 || poll(&state, 1, 0) < 0 || (state.revents & (POLLERR | POLLHUP | POLLNVAL)))
 		return 0;
-	if ((state.revents & POLLIN) && recv((int)pDT4000, &next, 1, MSG_PEEK) <= 0)
+	if ((state.revents & POLLIN) && recv(pDT4000, &next, 1, MSG_PEEK) <= 0)
 		return 0;
 	return 1;
 }

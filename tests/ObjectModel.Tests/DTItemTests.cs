@@ -71,6 +71,7 @@ namespace ObjectModel.Tests
 			DTItem none = new DTItem("127.0.0.1", "DT2", port, ProtocolType.Tcp, new Session(1));
 			Assert.Equal(DTStatus.Disconnected, none.Connect());
 			Assert.False(none.GetDTItemStatus());
+			none.DisConnect();
 		}
 
 		[Fact]
@@ -124,6 +125,13 @@ namespace ObjectModel.Tests
 			Assert.Equal(DTStatus.Disconnected, _Item.Status);
 			Assert.True(_Item.IsStop);
 			Assert.False(_Item.GetDTItemStatus());
+
+			ManualResetEvent closed = new ManualResetEvent(false);
+			_Item.OnDisconnect += (sender, e) => closed.Set();
+			ConnectTerminal().Close();
+			Assert.True(closed.WaitOne(WaitMs));
+			_Item.DisConnect();
+			Assert.Equal(DTStatus.Disconnected, _Item.Status);
 		}
 
 		[Fact]
@@ -149,20 +157,31 @@ namespace ObjectModel.Tests
 			Assert.Equal(1, _Item.ExitDT4000());
 		}
 
+		/// <summary>Reads Connected on a pool thread, failing the test when it does not answer.
+		/// </summary>
+		private bool ReadConnected()
+		{
+			Task<bool> connected = Task.Run(() => _Item.Connected);
+			Assert.True(connected.Wait(WaitMs));
+			return connected.Result;
+		}
+
 		[Fact]
-		public void ConnectedWaitsOnTheSocket()
+		public void ConnectedTellsTheLinkState()
 		{
 			Socket client = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
 			client.Connect(_Terminal.LocalEndpoint);
 			_Item.DTSocketClient = client;
 			Socket side = _Terminal.AcceptSocket();
+			Assert.True(ReadConnected());
 			side.Send(new byte[] { 0x01 });
-			Assert.True(_Item.Connected);
+			client.Poll(WaitMs * 1000, SelectMode.SelectRead);
+			Assert.True(ReadConnected());
 			client.Receive(new byte[1]);
 			side.Close();
-			Task<bool> connected = Task.Run(() => _Item.Connected);
-			Assert.True(connected.Wait(WaitMs));
-			Assert.False(connected.Result);
+			client.Poll(WaitMs * 1000, SelectMode.SelectRead);
+			Assert.False(ReadConnected());
+			Assert.False(ReadConnected());
 		}
 
 		[Fact]
