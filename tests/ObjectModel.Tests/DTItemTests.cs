@@ -181,6 +181,7 @@ namespace ObjectModel.Tests
 			side.Close();
 			client.Poll(WaitMs * 1000, SelectMode.SelectRead);
 			Assert.False(ReadConnected());
+			// The read above closed the socket; a read after close answers false as well.
 			Assert.False(ReadConnected());
 		}
 
