@@ -209,8 +209,6 @@ namespace ObjectModel
         }
         public DTStatus Connect()
         {
-            string retsult;
-            string exceptiondetail;
             try
             {
                 if (this.GetDTItemStatus() == false)
@@ -242,19 +240,16 @@ namespace ObjectModel
             }
             catch (SocketException ex)
             {
-                retsult = ex.Message;
                 this._Status = DTStatus.Disconnected;
                 dlog.Info("DTExc:" + ex.Message);
             }
             catch (Win32Exception ex)
             {
-                retsult = ex.Message;
                 this._Status = DTStatus.Disconnected;
                 dlog.Info("DTExc:" + ex.Message);
             }
             catch (Exception ex)
             {
-                exceptiondetail = ex.Message;
                 this._Status = DTStatus.Disconnected;
                 dlog.Info("DTExc:" + ex.Message);
             }
@@ -335,9 +330,8 @@ namespace ObjectModel
                     return;
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                string msg = ex.Message;
             }
         }
         /// <summary>Disconnect" DT4000"
@@ -360,14 +354,12 @@ namespace ObjectModel
         }
         public int GetDataFromEthernet(short cTime)
         {
+            if (this._IPAdrInt == 0)
             {
-                if (this._IPAdrInt == 0)
-                {
-                    int IpServer = DTItem.inet_addr(this._IPAddr);
-                    this._IPAdrInt = DTItem.InitialDT4000(IpServer, this.Port, 10);
-                }
-                return DTItem.GetDataFromEthernet(this._IPAdrInt, 0, 256, cTime);
+                int IpServer = DTItem.inet_addr(this._IPAddr);
+                this._IPAdrInt = DTItem.InitialDT4000(IpServer, this.Port, 10);
             }
+            return DTItem.GetDataFromEthernet(this._IPAdrInt, 0, 256, cTime);
         }
         public void Send(string data)
         {
@@ -382,11 +374,10 @@ namespace ObjectModel
             try
             {
                 Socket client = (Socket)ar.AsyncState;
-                int byteSent = client.EndSend(ar);
+                client.EndSend(ar);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                string msg = ex.Message;
             }
         }
         public void Put(string mInfo)
@@ -409,14 +400,12 @@ namespace ObjectModel
         }
         public int ExitDT4000()
         {
+            if (this._IPAdrInt == 0)
             {
-                if (this._IPAdrInt == 0)
-                {
-                    int IpServer = DTItem.inet_addr(this._IPAddr);
-                    this._IPAdrInt = DTItem.InitialDT4000(IpServer, this.Port, 10);
-                }
-                return DTItem.ExitDT4000(this._IPAdrInt);
+                int IpServer = DTItem.inet_addr(this._IPAddr);
+                this._IPAdrInt = DTItem.InitialDT4000(IpServer, this.Port, 10);
             }
+            return DTItem.ExitDT4000(this._IPAdrInt);
         }
         public int SendHostAlive()
         {
@@ -439,14 +428,12 @@ namespace ObjectModel
         }
         public int GetConnectStatus(short cTime)
         {
+            if (this._IPAdrInt == 0)
             {
-                if (this._IPAdrInt == 0)
-                {
-                    int IpServer = DTItem.inet_addr(this._IPAddr);
-                    this._IPAdrInt = DTItem.InitialDT4000(IpServer, this.Port, 10);
-                }
-                return DTItem.GetConnectStatus(this._IPAdrInt, cTime);
+                int IpServer = DTItem.inet_addr(this._IPAddr);
+                this._IPAdrInt = DTItem.InitialDT4000(IpServer, this.Port, 10);
             }
+            return DTItem.GetConnectStatus(this._IPAdrInt, cTime);
         }
        
         /// <summary>送Msg到Led摸組
@@ -501,8 +488,7 @@ namespace ObjectModel
             }
             catch (Exception ex)
             {
-                string s = ex.ToString();
-                dlog.Info(s);
+                dlog.Info(ex.ToString());
             }
         }
         /// <summary>設定”LED”的位置
@@ -513,9 +499,7 @@ namespace ObjectModel
         {
             try
             {
-                int iX = x;
-                int iY = y;
-                string sendMessage = @"0c\00\40\00\00\00\65\00" + IntToHex2(iX) + IntToHex2(iY);
+                string sendMessage = @"0c\00\40\00\00\00\65\00" + IntToHex2(x) + IntToHex2(y);
                 this.SendDefault(sendMessage);
             }
             catch
@@ -541,8 +525,7 @@ namespace ObjectModel
         /// <returns></returns>
         private string CreateSessionID(string name, DateTime dt)
         {
-            string sessionID = name + dt.Year + "" + dt.Month + "" + dt.Day + "" + dt.Hour + "" + dt.Minute + "" + dt.Second + "";
-            return sessionID;
+            return name + dt.Year + "" + dt.Month + "" + dt.Day + "" + dt.Hour + "" + dt.Minute + "" + dt.Second + "";
         }
         /// <summary>傳送白急訊息到LED.
         /// </summary>
@@ -564,7 +547,6 @@ namespace ObjectModel
             }
             catch (Exception ex)
             {
-                string s = ex.Message;
                 dlog.Info(ex.Message);
             }
         }
@@ -597,9 +579,7 @@ namespace ObjectModel
             catch (Exception ex)
             {
                 dlog.Info("EXC:" + ex.Message);
-                string str = ex.ToString();
             }
-            return;
         }
         private string StrToDefault(string strIn)
         {
@@ -638,9 +618,8 @@ namespace ObjectModel
                         }
                         return true;
                     }
-                    catch (Exception msg)
+                    catch (Exception)
                     {
-                        string str = msg.Message;
                         return false;
                     }
                 }
