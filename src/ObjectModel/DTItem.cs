@@ -29,7 +29,7 @@ namespace ObjectModel
         [DllImport("DT4000_LIB.dll")]
         public static extern int GetConnectStatus(int pDT4000, short cTime);
         [DllImport("DT4000_LIB.dll")]
-        public static extern int GetDataFromEthernet(int IpAddress, short sData, int DataLen, short cBlock);
+        public static extern int GetDataFromEthernet(int pDT4000, short sData, int DataLen, short cBlock);
         [DllImport("DT4000_LIB.dll")]
         public static extern int InitialDT4000(int IpAddress, int Port, short cTime);
 
@@ -72,9 +72,9 @@ namespace ObjectModel
         private Socket _DTSocketClient;
         private Queue<string> _ItemInfoCollection = new Queue<string>();
 
-        /// <summary>從DT4000取道資料使用的的IP
+        /// <summary>從DT4000取得資料使用的handle(InitialDT4000的傳回值)
         /// </summary>
-        private int _IPAdrInt = 0;
+        private int _DT4000Handle = 0;
 
         private IAsyncResult _AsyncResult;//非同步物件
         private IPHostEntry _IPHostInfo;//遠端机的IP地址和网络信息
@@ -354,12 +354,12 @@ namespace ObjectModel
         }
         public int GetDataFromEthernet(short cTime)
         {
-            if (this._IPAdrInt == 0)
+            if (this._DT4000Handle == 0)
             {
                 int IpServer = DTItem.inet_addr(this._IPAddr);
-                this._IPAdrInt = DTItem.InitialDT4000(IpServer, this.Port, 10);
+                this._DT4000Handle = DTItem.InitialDT4000(IpServer, this.Port, 10);
             }
-            return DTItem.GetDataFromEthernet(this._IPAdrInt, 0, 256, cTime);
+            return DTItem.GetDataFromEthernet(this._DT4000Handle, 0, 256, cTime);
         }
         public void Send(string data)
         {
@@ -400,12 +400,12 @@ namespace ObjectModel
         }
         public int ExitDT4000()
         {
-            if (this._IPAdrInt == 0)
+            if (this._DT4000Handle == 0)
             {
                 int IpServer = DTItem.inet_addr(this._IPAddr);
-                this._IPAdrInt = DTItem.InitialDT4000(IpServer, this.Port, 10);
+                this._DT4000Handle = DTItem.InitialDT4000(IpServer, this.Port, 10);
             }
-            return DTItem.ExitDT4000(this._IPAdrInt);
+            return DTItem.ExitDT4000(this._DT4000Handle);
         }
         public int SendHostAlive()
         {
@@ -428,12 +428,12 @@ namespace ObjectModel
         }
         public int GetConnectStatus(short cTime)
         {
-            if (this._IPAdrInt == 0)
+            if (this._DT4000Handle == 0)
             {
                 int IpServer = DTItem.inet_addr(this._IPAddr);
-                this._IPAdrInt = DTItem.InitialDT4000(IpServer, this.Port, 10);
+                this._DT4000Handle = DTItem.InitialDT4000(IpServer, this.Port, 10);
             }
-            return DTItem.GetConnectStatus(this._IPAdrInt, cTime);
+            return DTItem.GetConnectStatus(this._DT4000Handle, cTime);
         }
        
         /// <summary>送Msg到Led摸組
@@ -479,7 +479,7 @@ namespace ObjectModel
                         if (i < (msgArr.Length - 1))
                         {
                             this.CurrentPositionY = this.CurrentPositionY + 1;
-                            this.SetCurcorPosition(0, this.CurrentPositionY);
+                            this.SetCursorPosition(0, this.CurrentPositionY);
                         }
                     }
                 }
@@ -495,7 +495,7 @@ namespace ObjectModel
         /// </summary>
         /// <param name="x">X 位置</param>
         /// <param name="y">Y 位置</param>
-        private void SetCurcorPosition(int x, int y)
+        private void SetCursorPosition(int x, int y)
         {
             try
             {

@@ -45,20 +45,20 @@ int GetConnectStatus(int pDT4000, short cTime)
 
 /* Waits up to cBlock seconds for at most DataLen bytes from the terminal.
  * Returns how many came, 0 when none came, -1 on an error. */
-int GetDataFromEthernet(int IpAddress, short sData, int DataLen, short cBlock)
+int GetDataFromEthernet(int pDT4000, short sData, int DataLen, short cBlock)
 {
 	char data[4096];
-	struct pollfd state = { IpAddress, POLLIN, 0 };
+	struct pollfd state = { pDT4000, POLLIN, 0 };
 	int ready;
 
-	if (IpAddress <= 0)
+	if (pDT4000 <= 0)
 		return -1;
 	ready = poll(&state, 1, cBlock * 1000);
 	if (ready <= 0)
 		return ready;
 	if (DataLen > (int)sizeof data)
 		DataLen = sizeof data;
-	return (int)recv(IpAddress, data, DataLen, 0);
+	return (int)recv(pDT4000, data, DataLen, 0);
 }
 
 /* Closes the connection: 1 when done, 0 otherwise. */
